@@ -40,7 +40,7 @@ start() {
 
 stop() {
     for p in nginx fastcgi; do [ -f "$RUN_DIR/$p.pid" ] && kill "$(cat "$RUN_DIR/$p.pid")" 2>/dev/null; rm -f "$RUN_DIR/$p.pid"; done
-    runuser -u postgres -- $PG/pg_ctl -D "$PGDATA" -m fast stop >/dev/null || true
+    runuser -u postgres -- $PG/pg_ctl -D "$PGDATA" -m fast stop >/dev/null 2>&1 || true
 }
 
 case "${1:-}" in

@@ -150,7 +150,8 @@ namespace XMLOnline.ADD
         public bool ValidateRFCOwnership(List<SATReceipt> satReceiptList, string guidCompany)
         {
             string rfc = Query("SELECT rfc FROM companies WHERE id = $1", r => r.GetString(0), guidCompany).FirstOrDefault();
-            bool issued = GetTypeDocument() == 1 || GetTypeDocument() == 3;
+            int type = GetTypeDocument();
+            bool issued = type == 1 || type == 3;
 
             return rfc != null && satReceiptList.All(i => (issued ? i.RFC : i.RFCReceptor) == rfc);
         }
