@@ -19,7 +19,7 @@ install() {
 start() {
     install
     dotnet build "$ROOT/Classifier.slnx" -nologo -v q
-    stop 2>/dev/null || true
+    stop
     mkdir -p "$RUN_DIR/site"
     if [ ! -d "$PGDATA" ]; then
         mkdir -p "$PGDATA" && chown postgres "$PGDATA"

@@ -66,7 +66,6 @@ namespace Microsoft.Office.Interop.Excel
     {
         public object this[int row, int column]
         {
-            get { return this[(row, column)]; }
             set { this[(row, column)] = value; }
         }
     }
