@@ -33,9 +33,11 @@ namespace Tests
             company.Receipt(2, Supplier, company.RFC);
             company.Receipt(2, Supplier, company.RFC);
             company.Receipt(1, company.RFC, Supplier);
-            new Company().Receipt(2, Supplier, company.RFC);
+            Company other = new Company();
+            other.Receipt(2, Supplier, company.RFC);
 
             site.Open(company.Guid, 2);
+            new Site().Open(other.Guid, 2, false);
             dynamic result = site.Call("GetDownloadedSATReceipt2");
             Assert.Equal(2, result["SATReceipts"].Count);
             Assert.Equal("$1,500.25", result["SATReceipts"][0][7]);
@@ -66,12 +68,12 @@ namespace Tests
             receipt["Process"] = "Compras";
             receipt["Responsable"] = "Ana";
             receipt["Reference"] = "OC-1";
-            receipt["Observations"] = "Revisado";
+            receipt["Observations"] = "<b>Revisado</b>";
 
             site.Open(company.Guid, 2);
             site.Call("SendToADD", new[] { receipt });
 
-            var expected = new object[] { "Compras", "Ana", "OC-1", "Revisado", receipt["UUID"] };
+            var expected = new object[] { "Compras", "Ana", "OC-1", "&lt;b&gt;Revisado&lt;/b&gt;", receipt["UUID"] };
             Assert.Equal(expected, ((ArrayList)site.Call("GetDownloadedSATReceipt2")["SATReceipts"][0]).GetRange(8, 5).ToArray());
             Assert.Equal(expected, ((ArrayList)site.Call("GetLatestLoadADD")[0]).GetRange(8, 5).ToArray());
         }
@@ -85,14 +87,15 @@ namespace Tests
         }
 
         [Fact]
-        public void SendToADDLogsAFailedUpload()
+        public void SendToADDLogsAndReportsAFailedUpload()
         {
             var receipt = company.Receipt(2, Supplier, company.RFC);
             string log = Path.Combine(Environment.GetEnvironmentVariable("RUN_DIR"), "../001_part/src/App_Data/XMLOnline.log");
             int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
 
             site.Open(Guid.NewGuid().ToString(), 2);
-            site.Call("SendToADD", new[] { receipt });
+            var error = Assert.Throws<InvalidOperationException>(() => site.Call("SendToADD", new[] { receipt }));
+            Assert.StartsWith("A ocurrido un error al cargar al ADD", error.Message);
 
             Assert.Contains("Error\tClassifier.SendToADD\tA ocurrido un error al cargar al ADD", File.ReadAllLines(log).Skip(before).Single());
         }

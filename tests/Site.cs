@@ -5,10 +5,6 @@ using System.Net.Http;
 using System.Text;
 using System.Web.Script.Serialization;
 using Npgsql;
-using Xunit;
-
-//  La página guarda GuidCompany y CanLoadDocuments en campos estáticos: una prueba a la vez
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {

@@ -31,9 +31,20 @@ public partial class Classifier : System.Web.UI.Page
         get { return (this.Context.ApplicationInstance); }
     }
 
-    public static string GuidCompany { get; set; }
+    //*******************************************************************************************************
+    //  La compañia y el permiso de carga son de cada visitante: se guardan en su sesión
+    //*******************************************************************************************************
+    public static string GuidCompany
+    {
+        get { return (string)HttpContext.Current.Session["GuidCompany"]; }
+        set { HttpContext.Current.Session["GuidCompany"] = value; }
+    }
 
-    private static bool CanLoadDocuments { get; set; }
+    private static bool CanLoadDocuments
+    {
+        get { return HttpContext.Current.Session["CanLoadDocuments"] as bool? ?? false; }
+        set { HttpContext.Current.Session["CanLoadDocuments"] = value; }
+    }
     public string LoadType { get; set; }
     public string SN { get; set; }
 
@@ -162,16 +173,16 @@ public partial class Classifier : System.Web.UI.Page
                         { 
                             x.ToString(), 
                             "<div style='width:100%; text-align:center; font-size:0.85em;'><input id='add_"+x.ToString()+"' type='checkbox' name='add-checkbox' data-size='small' /></div>",
-                            i.Date, i.Serie, i.Folio,
-                            "<span class='RFC'>"+ i.RFC + "</span><br>" +
-                                "<span class='SocialReason'>"+ i.SocialReason +"</span>",
-                            "<span class='RFCReceptor'>"+ i.RFCReceptor + "</span><br>" +
-                                "<span class='SocialReasonReceptor'>"+ i.SocialReasonReceptor +"</span>",
+                            HttpUtility.HtmlEncode(i.Date), HttpUtility.HtmlEncode(i.Serie), HttpUtility.HtmlEncode(i.Folio),
+                            "<span class='RFC'>"+ HttpUtility.HtmlEncode(i.RFC) + "</span><br>" +
+                                "<span class='SocialReason'>"+ HttpUtility.HtmlEncode(i.SocialReason) +"</span>",
+                            "<span class='RFCReceptor'>"+ HttpUtility.HtmlEncode(i.RFCReceptor) + "</span><br>" +
+                                "<span class='SocialReasonReceptor'>"+ HttpUtility.HtmlEncode(i.SocialReasonReceptor) +"</span>",
                             "$"+i.Total.ToString("N2"), 
-                            (i.Process == "" ? "- - -" : i.Process),
-                            (i.Responsable == "" ? "- - -" : i.Responsable), 
-                            (i.Reference == "" ? "- - -" : i.Reference),
-                            (i.Observations == "" ? "- - -" : i.Observations),
+                            (i.Process == "" ? "- - -" : HttpUtility.HtmlEncode(i.Process)),
+                            (i.Responsable == "" ? "- - -" : HttpUtility.HtmlEncode(i.Responsable)), 
+                            (i.Reference == "" ? "- - -" : HttpUtility.HtmlEncode(i.Reference)),
+                            (i.Observations == "" ? "- - -" : HttpUtility.HtmlEncode(i.Observations)),
                             i.UUID.ToString().Replace("-","")
                         };
                     x++;
@@ -211,7 +222,7 @@ public partial class Classifier : System.Web.UI.Page
         if (result != null && result.SATReceipts != null && result.SATReceipts.Count > 0)
             return new SATReceiptResponse { SATReceipts = convertSAATReceiptToList(result.SATReceipts), Message = result.Message.ToString() };
         else
-            return new SATReceiptResponse { SATReceipts = new List<string[]>(), Message = result.Message.ToString() };
+            return new SATReceiptResponse { SATReceipts = new List<string[]>(), Message = result == null ? null : result.Message.ToString() };
     }
 
     
@@ -274,7 +285,12 @@ public partial class Classifier : System.Web.UI.Page
             }
             catch (Exception)
             {
-                Logger.WriteLog(LoggerType.Error, "A ocurrido un error al cargar al ADD, por favor intente de nuevo mas tarde o contacte a soporte técnico.", MethodBase.GetCurrentMethod());
+                //*******************************************************************************************************
+                //  Registra el error y lo informa a la página
+                //*******************************************************************************************************
+                string message = "A ocurrido un error al cargar al ADD, por favor intente de nuevo mas tarde o contacte a soporte técnico.";
+                Logger.WriteLog(LoggerType.Error, message, MethodBase.GetCurrentMethod());
+                throw new Exception(message);
             }
         }
         else
@@ -326,10 +342,10 @@ public partial class Classifier : System.Web.UI.Page
     public static string ExportToExcel(SATReceipt[] list)
     {
         string path = addManager.GetTempDirectory();
+        Excel.Application xlexcel = new Excel.Application();
 
         try
         {
-            Excel.Application xlexcel = new Excel.Application();
             xlexcel.Application.Workbooks.Add(Type.Missing);
 
             int row = 1;
@@ -367,13 +383,16 @@ public partial class Classifier : System.Web.UI.Page
             xlexcel.ActiveWorkbook.SaveCopyAs(fileName);
             
             xlexcel.ActiveWorkbook.Saved = true;
-            xlexcel.Quit();
 
             return fileName;
         }
         catch (Exception)
         {
             throw;
+        }
+        finally
+        {
+            xlexcel.Quit();
         }
     }
 

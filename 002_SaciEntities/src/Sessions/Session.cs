@@ -181,7 +181,7 @@ namespace SaciEntities.Sessions
                 foreach (var pair in values)
                 {
                     item = string.Empty;
-                    if (pair.GetType().Name == "string")
+                    if (pair.Value == null || pair.Value is string)
                     {
                         item = pair.Key + "=" + (string)pair.Value;
                     }
