@@ -162,7 +162,7 @@ public partial class Classifier : System.Web.UI.Page
 
     #region Methods
 
-    private static List<string[]> convertSAATReceiptToList(List<SATReceipt> satReceiptList)
+    private static List<string[]> convertSATReceiptToList(List<SATReceipt> satReceiptList)
     {
         List<string[]> list = new List<string[]>();
         int x = 1;
@@ -212,15 +212,13 @@ public partial class Classifier : System.Web.UI.Page
                         };
         }
 
-        SATReceiptResult result = new SATReceiptResult();
-
-        result = addManager.GetSATReceipts(GuidCompany);
+        SATReceiptResult result = addManager.GetSATReceipts(GuidCompany);
 
         //*******************************************************************************************************
         //  Valida si la lista de los comprobantes descargados tiene información
         //*******************************************************************************************************
         if (result != null && result.SATReceipts != null && result.SATReceipts.Count > 0)
-            return new SATReceiptResponse { SATReceipts = convertSAATReceiptToList(result.SATReceipts), Message = result.Message.ToString() };
+            return new SATReceiptResponse { SATReceipts = convertSATReceiptToList(result.SATReceipts), Message = result.Message.ToString() };
         else
             return new SATReceiptResponse { SATReceipts = new List<string[]>(), Message = result == null ? null : result.Message.ToString() };
     }
@@ -233,7 +231,7 @@ public partial class Classifier : System.Web.UI.Page
         //*******************************************************************************************************
         //  Obtiene la última carga de comprobantes al ADD
         //*******************************************************************************************************
-        return convertSAATReceiptToList(addManager.GetLatestUpload(GuidCompany));
+        return convertSATReceiptToList(addManager.GetLatestUpload(GuidCompany));
     }
 
     
