@@ -120,7 +120,7 @@ namespace SaciEntities.Sessions
             }
             else
             {
-                values[name] = (string)GetValueString(name) + value;
+                values[name] = GetValueString(name) + value;
             }
         }
         private string GetValueString(string name)
@@ -183,7 +183,7 @@ namespace SaciEntities.Sessions
                     item = string.Empty;
                     if (pair.Value == null || pair.Value is string)
                     {
-                        item = pair.Key + "=" + (string)pair.Value;
+                        item = pair.Key + "=" + pair.Value;
                     }
                     else
                     {
@@ -196,14 +196,14 @@ namespace SaciEntities.Sessions
         }
         private string GetChunk( string value, int chunk)
         {
-            IEnumerable<string> numbers;
-            numbers = Chunks(value, CHUNK_SIZE);
+            IEnumerable<string> pieces;
+            pieces = Chunks(value, CHUNK_SIZE);
             int c = 1;
-            foreach (var num in numbers)
+            foreach (var piece in pieces)
             {
                 if (chunk == c)
                 {
-                    return num;
+                    return piece;
                 }
                 c++;
             }
