@@ -5,7 +5,7 @@
 #   test:  lo mismo que start, luego corre todas las pruebas y detiene todo
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")" && pwd)
-SITE=$ROOT/001_part/src
+SITE=$ROOT/Classifier/src
 export RUN_DIR=$ROOT/.run PGDATA=${PGDATA:-/tmp/classifier-pgdata}
 export PGHOST=127.0.0.1 PGPORT=5433 PGUSER=postgres PGDATABASE=classifier PGOPTIONS="-c client_min_messages=warning" MONO_IOMAP=all
 PG=/usr/lib/postgresql/15/bin

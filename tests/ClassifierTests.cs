@@ -90,7 +90,7 @@ namespace Tests
         public void SendToADDLogsAndReportsAFailedUpload()
         {
             var receipt = company.Receipt(2, Supplier, company.RFC);
-            string log = Path.Combine(Environment.GetEnvironmentVariable("RUN_DIR"), "../001_part/src/App_Data/XMLOnline.log");
+            string log = Path.Combine(Environment.GetEnvironmentVariable("RUN_DIR"), "../Classifier/src/App_Data/XMLOnline.log");
             int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
 
             site.Open(Guid.NewGuid().ToString(), 2);
